@@ -94,7 +94,7 @@ public class BlockEnemy : MonoBehaviour {
 
         // In Main mode the block is solid; in other modes it is only a trigger, so the player
         // passes through.
-        if (gameManager.gameMode == GameManager.GameMode.Main)
+        if (gameManager.gameMode == (int)GameManager.GameMode.Main)
             GetComponent<Collider2D>().isTrigger = false;
       else
             GetComponent<Collider2D>().isTrigger = true;

@@ -37,7 +37,7 @@ public class BonusManager : MonoBehaviour {
 
         // In Training, levels already reached before get a quarter of the coins, e.g. 20 becomes 5
         // by integer division.
-        if((gameManager.gameMode == GameManager.GameMode.Training && gameManager.playerSavedData.maxLevelTrainingReached+1 > gameplayManager.levelIndex))
+        if((gameManager.gameMode == (int)GameManager.GameMode.Training && gameManager.playerSavedData.maxLevelTrainingReached+1 > gameplayManager.levelIndex))
         {
             quantityToSpawn = quantityToSpawn/4;
         }

@@ -10,6 +10,8 @@ using UnityEngine.Analytics;
 /// purchases.
 /// </summary>
 public class GameManager : MonoBehaviour {
+    public enum GameMode { Arcade = 1, Training = 2, Main = Arcade, Story = Training };
+
     /// <summary>
     /// Game mode: 1 is arcade (costs coins, submits to the leaderboard), 2 is practice. Code that
     /// branches on it ignores any other value.

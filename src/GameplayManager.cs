@@ -8,6 +8,8 @@ using UnityEngine.Analytics;
 
 public class GameplayManager : MonoBehaviour
 {
+    public enum EnemyDisappearType { TryAgain, GoToNextLevel };
+
     public GameManager gameManager;
     public PlayerController player;
 

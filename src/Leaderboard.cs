@@ -25,7 +25,7 @@ public class Leaderboard : MonoBehaviour {
 
 	private bool loadingLeaderboard;
 
-	string mainUrl = "http://live-games.example/rope";
+	public string mainUrl = "http://live-games.example/rope";
 	public Dictionary<int, int> scores = new Dictionary<int, int>();
 
 	// Use this for initialization
