@@ -80,7 +80,7 @@ static class GameScene
         eye.hitColor = Color.black;
         GameObject hud = Make("GameHud");
         hud.Add<Canvas>();
-        Label(hud.transform, "Score", "0").gameObject.Tagged("InGameScoreObject");
+        Label(hud.transform, "Score", "0").gameObject.Tagged("InGameScoreObject").Add<Animator>();
         eye.canvasWhite = Make("White", hud.transform);
         eye.canvasWhite.Add<Image>();
         gameplay.bossEye = eye.gameObject;
@@ -113,7 +113,7 @@ static class GameScene
             for (int i = 0; i < 3; i++)
             {
                 GameObject square = Make("EndSquare" + i, endSquares.transform, 2 + 1.5f * i, 0);
-                square.Add<Rigidbody2D>(b => b.gravityScale = 5);
+                square.Add<Rigidbody2D>(b => b.gravityScale = 8);
                 square.Box(1, 1);
                 Make("Sprite", square.transform).Add<Animator>();
             }

@@ -31,7 +31,7 @@ static class TitleScene
     public static PlayerController Player(GameObject endSquares)
     {
         GameObject go = Make("Player", null, 0, 0.5f).Tagged("Player");
-        go.Add<Rigidbody2D>(b => b.gravityScale = 5);
+        go.Add<Rigidbody2D>(b => b.gravityScale = 8);
         go.Box(1, 1);
         GameObject sprite = Make("Sprite", go.transform);
         sprite.Add<SpriteRenderer>(s => s.sortingLayerName = "Player");

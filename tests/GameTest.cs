@@ -29,6 +29,28 @@ public abstract class GameTest : IDisposable
     protected static GameManager Gm => UnityEngine.Object.FindObjectOfType<GameManager>();
     protected static GameplayManager Gameplay => UnityEngine.Object.FindObjectOfType<GameplayManager>();
 
+    /// <summary>Lets game time pass, jumping over each enemy that runs at the player when asked to.</summary>
+    protected static void Play(float seconds, bool jump = true)
+    {
+        var last = new System.Collections.Generic.Dictionary<GameObject, float>();
+        for (int i = 0; i < seconds * 30; i++)
+        {
+            PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
+            foreach (Collider2D enemy in UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.tag == "Enemy" && c.enabled))
+            {
+                float dx = Math.Abs(enemy.transform.position.x - player.transform.position.x);
+                float bottom = enemy.transform.position.y - enemy.transform.lossyScale.y / 2;
+                if (last.TryGetValue(enemy.gameObject, out float before) && before > dx && bottom < 1.2f && player.transform.position.y < 0.51f)
+                {
+                    float contact = (dx - 1) / ((before - dx) * 30);
+                    if (jump && contact > 0.05f && contact < 0.2f) Input.Press(KeyCode.Space);
+                }
+                last[enemy.gameObject] = dx;
+            }
+            EngineLoop.Frame();
+        }
+    }
+
     protected static void Do(string command) { Assert.True(Host.Command(command), command); }
 
     protected static string ScreenText => Host.Screen();
@@ -38,5 +60,6 @@ public abstract class GameTest : IDisposable
         server.Dispose();
         UnityEngine.Purchasing.Store.AnswerPaidForTest(false);
         try { Directory.Delete(dataFolder, true); } catch (IOException) { }
+        Assert.Empty(EngineLoop.scriptErrors);
     }
 }

@@ -89,7 +89,7 @@ namespace BansheeGz.BGSpline.Components
             {
                 float distance = Cursor.Distance;
                 int next = forward ? Array.FindIndex(d, x => x > distance + 1e-4f) : Array.FindLastIndex(d, x => x < distance - 1e-4f);
-                if (next < 0) { Cursor.Distance = forward ? length : 0; forward = !forward; continue; }
+                if (next < 0) next = forward ? d.Length - 1 : 0;
                 float gap = Math.Abs(d[next] - distance);
                 if (step < gap) { Cursor.Distance += forward ? step : -step; return; }
                 step -= gap;

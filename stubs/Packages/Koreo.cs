@@ -31,7 +31,7 @@ namespace SonicBloom.Koreo
         {
             if (!callbacks.TryGetValue(eventID, out var list)) return;
             list.RemoveAll(c => c.Target is Object o && !o);
-            foreach (KoreographyEventCallback callback in list.ToList()) callback(new KoreographyEvent { StartSample = beat });
+            foreach (KoreographyEventCallback callback in list.ToList()) EngineLoop.Guard(() => callback(new KoreographyEvent { StartSample = beat }));
         }
     }
 

@@ -43,7 +43,7 @@ public static class IronSourceEvents
     {
         if (handlers == null) return;
         foreach (Delegate d in handlers.GetInvocationList().Where(d => !(d.Target is UnityEngine.Object o) || o))
-            d.DynamicInvoke(args);
+            EngineLoop.Guard(() => d.DynamicInvoke(args));
     }
 
     internal static void BannerLoaded() { Raise(onBannerAdLoadedEvent); }

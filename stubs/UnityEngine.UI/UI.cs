@@ -12,7 +12,7 @@ namespace UnityEngine.Events
         public List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+        public void Invoke() { foreach (UnityAction call in listeners.ToArray()) EngineLoop.Guard(() => call()); }
     }
 }
 

@@ -15,10 +15,24 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<Object> toDestroy = new List<Object>();
+        /// <summary>Exceptions thrown by scripts' message methods since the last Reset.</summary>
+        public static readonly List<Exception> scriptErrors = new List<Exception>();
         static int deferring;
         static float fixedAccumulator;
 
         internal static bool Deferring => deferring > 0;
+
+        /// <summary>Runs script code; as in the engine, an exception is logged and the loop goes on.</summary>
+        internal static void Guard(Action body)
+        {
+            try { body(); }
+            catch (Exception e)
+            {
+                if (e is System.Reflection.TargetInvocationException t) e = t.InnerException;
+                scriptErrors.Add(e);
+                Debug.LogError(e);
+            }
+        }
 
         /// <summary>Starts over with an empty scene, engine time at zero and the given data folder.</summary>
         public static void Reset(string dataFolder = null)
@@ -31,6 +45,7 @@ namespace UnityEngine
                 }
             roots.Clear();
             toDestroy.Clear();
+            scriptErrors.Clear();
             fixedAccumulator = 0;
             Time.Reset();
             Input.Reset();
@@ -141,7 +156,10 @@ namespace UnityEngine
             while (co.stack.Count > 0 && !co.done)
             {
                 IEnumerator top = co.stack.Peek();
-                if (!top.MoveNext()) { co.stack.Pop(); continue; }
+                bool more = false, failed = true;
+                Guard(() => { more = top.MoveNext(); failed = false; });
+                if (failed) break;
+                if (!more) { co.stack.Pop(); continue; }
                 object current = top.Current;
                 if (current is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waitFor = current;

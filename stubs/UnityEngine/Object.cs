@@ -270,15 +270,11 @@ namespace UnityEngine
             if (m == null) return;
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Select((p, i) => i == 0 && arg != null ? arg : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
-            try
+            EngineLoop.Guard(() =>
             {
                 object result = m.Invoke(this, args);
                 if (result is IEnumerator routine) StartCoroutine(routine);
-            }
-            catch (TargetInvocationException e)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            });
         }
     }
 
