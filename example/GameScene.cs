@@ -39,7 +39,7 @@ static class GameScene
         music.player = player;
         music.sfxManager = sfx;
         music.koreographsContainer = Make("Tracks", music.transform);
-        for (int i = 0; i < 5; i++) Music(Make("Track" + i, music.koreographsContainer.transform), 100 + 10 * i);
+        for (int i = 0; i < 6; i++) Music(Make("Track" + i, music.koreographsContainer.transform), 100 + 10 * i);
         music.bossKoreo = Make("BossTrack", music.transform);
         music.bonusKoreo = Make("BonusTrack", music.transform);
         music.endKoreo = Make("EndTrack", music.transform);
@@ -49,7 +49,7 @@ static class GameScene
 
         sfx.gameplayManager = gameplay;
         sfx.tracksContainer = Make("TrackFX", sfx.transform);
-        for (int i = 0; i < 5; i++) Effects(Make("TrackFX" + i, sfx.tracksContainer.transform));
+        for (int i = 0; i < 6; i++) Effects(Make("TrackFX" + i, sfx.tracksContainer.transform));
         sfx.bossFX = Effects(Make("BossFX", sfx.transform));
         sfx.bonusFX = Effects(Make("BonusFX", sfx.transform));
         gameplay.sfxManager = sfx;
@@ -74,7 +74,7 @@ static class GameScene
         Make("LidBottom", bulb.transform).Add<SpriteRenderer>();
         Make("Ball", eye.transform).Add<SpriteRenderer>();
         eye.raysContainer = Make("Rays", eye.transform);
-        for (int i = 0; i < 12; i++) Make("Ray" + i, eye.raysContainer.transform).Add<SpriteRenderer>();
+        for (int i = 0; i < 16; i++) Make("Ray" + i, eye.raysContainer.transform).Add<SpriteRenderer>();
         eye.gameplayManager = gameplay;
         eye.lookAtObject = player.gameObject;
         eye.hitColor = Color.black;

@@ -49,10 +49,11 @@ public static class Host
         return false;
     }
 
-    /// <summary>The active button named NAME, or whose path ends in NAME ("3/BuyButton").</summary>
+    /// <summary>The active button named NAME, or whose path ends in NAME ("3/BuyButton"); of two,
+    /// the one drawn on top (later in the hierarchy).</summary>
     public static Button FindButton(string name)
     {
-        return GameObject.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && (b.name == name || PathOf(b.transform).EndsWith("/" + name)));
+        return GameObject.FindObjectsOfType<Button>().LastOrDefault(b => b.gameObject.activeInHierarchy && (b.name == name || PathOf(b.transform).EndsWith("/" + name)));
     }
 
     static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }

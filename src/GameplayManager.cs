@@ -466,6 +466,7 @@ public class GameplayManager : MonoBehaviour
         // having at least 51 children.
         levelIndex = 50;
         _LoadLevel();
+        backgroundMusicManager.PlayEndMusic();
     }
 
     public void StartBonusMode()
