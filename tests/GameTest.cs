@@ -26,6 +26,26 @@ public abstract class GameTest : IDisposable
         return Gm;
     }
 
+    /// <summary>Sets up saved progress and preferences, then restarts at the title as the next start would.</summary>
+    protected GameManager RestartWith(Action<GameManager> setup)
+    {
+        setup(StartAtTitle());
+        Start();
+        Do("wait 1");
+        return Gm;
+    }
+
+    /// <summary>Starts a practice run at a level through the chooser (the level must be reached already).</summary>
+    protected void PracticeFrom(int level)
+    {
+        Do("click PlayButton");
+        Do("wait 0.5");
+        Do("click ChooseLevelButton_" + level);
+        Do("wait 2");
+    }
+
+    protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
     protected static GameManager Gm => UnityEngine.Object.FindObjectOfType<GameManager>();
     protected static GameplayManager Gameplay => UnityEngine.Object.FindObjectOfType<GameplayManager>();
 
