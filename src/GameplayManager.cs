@@ -176,7 +176,7 @@ public class GameplayManager : MonoBehaviour
         }
 
         // The extra-life popup is offered once per saved state. After that, a loss while the enemy
-        // is moving ends the game.
+        // is moving ends the game, through the player's death.
         if(gameManager.playerSavedData.isExtraLifePopupAlreadyShown == false)
         {
             gameManager.isEnemyMoving = false;
@@ -189,8 +189,8 @@ public class GameplayManager : MonoBehaviour
         {
             if (gameManager.isEnemyMoving)
             {
+                // The game over follows from the player's death (ArcadeDie), which runs it once.
                 gameManager.ChangeExtraLifePopupShown(false);
-                ArcadeGameOver();   
             }
         }
     }

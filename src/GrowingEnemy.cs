@@ -20,6 +20,8 @@ public class GrowingEnemy : MonoBehaviour
     void Start()
     {
         gameplayManager = FindObjectOfType<GameplayManager>();
+        // Solid in arcade, where hits cost lives; a trigger in practice, as BlockEnemy does.
+        GetComponent<Collider2D>().isTrigger = gameplayManager.gameManager.gameMode != (int)GameManager.GameMode.Arcade;
     }
 
     void Update()

@@ -21,6 +21,8 @@ public class LaserEnemy : MonoBehaviour
     void Start()
     {
         gameManager = FindObjectOfType<GameManager>();
+        // Solid in arcade, where hits cost lives; a trigger in practice, as BlockEnemy does.
+        GetComponent<Collider2D>().isTrigger = gameManager.gameMode != (int)GameManager.GameMode.Arcade;
     }
 
     public void StartMoving()

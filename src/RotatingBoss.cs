@@ -20,6 +20,8 @@ public class RotatingBoss : MonoBehaviour
     void Start()
     {
         gameManager = FindObjectOfType<GameManager>();
+        // Solid in arcade, where hits cost lives; a trigger in practice, as BlockEnemy does.
+        GetComponent<Collider2D>().isTrigger = gameManager.gameMode != (int)GameManager.GameMode.Arcade;
     }
 
     void Update()
