@@ -1,0 +1,105 @@
+using UnityEngine;
+using Xunit;
+
+public class BossTests : GameTest
+{
+    [Fact]
+    public void BossLevelThenCoinRoundThenTheShopUnlocksAndTheNextLevelLoads()
+    {
+        GameManager gm = RestartWith(g => g.SaveLastReachedLevel(4));
+        PracticeFrom(4);
+        Assert.True(Gameplay.isInBossMode);
+        Assert.Equal(gm.bossBackgroundColor, gm.mainCamera.backgroundColor);
+        Assert.True(Gameplay.bossEye.activeSelf);
+        Assert.True(Gameplay.bossFloorLine.activeSelf);
+        Assert.True(Gameplay.sfxManager.bossFX.activeSelf);
+        Do("wait 2");
+        Assert.True(Gameplay.levels[4].activeSelf);
+        Assert.True(gm.bossFightText.gameObject.activeSelf);
+        Do("wait 4");
+        Assert.True(Gameplay.backgroundMusicManager.bossKoreo.GetComponent<AudioSource>().isPlaying);
+
+        Do("wait 5");
+        Assert.True(Gameplay.isInBonusMode);
+        Assert.False(Gameplay.isInBossMode);
+        Assert.True(Gameplay.sfxManager.bonusFX.activeSelf);
+        Assert.True(Gameplay.backgroundMusicManager.bonusKoreo.activeSelf);
+        Assert.Equal(5, gm.playerSavedData.maxLevelTrainingReached);
+        Assert.Equal(1, PlayerPrefs.GetInt("shop"));
+
+        for (int i = 0; i < 40 && !gm.unlockCanvas1.activeSelf; i++) Do("wait 0.5");
+        Assert.False(Gameplay.isInBonusMode);
+        Assert.Equal(5, Gameplay.levelIndex);
+        Assert.Contains("[UnlockCanvas1]", ScreenText);
+        Do("click ContinueButton");
+        Do("wait 0.5");
+        Assert.True(Gameplay.levels[5].activeSelf);
+        Assert.DoesNotContain("UnlockCanvas1", ScreenText);
+    }
+
+    [Fact]
+    public void FinalBossExplodesIntoTheEnding()
+    {
+        RestartWith(g => g.SaveLastReachedLevel(49));
+        PracticeFrom(49);
+        for (int i = 0; i < 60 && Gameplay.levelIndex == 49; i++) Play(1);
+        Assert.Equal(50, Gameplay.levelIndex);
+        Assert.False(Gameplay.isInBonusMode);
+        Assert.True(Gameplay.levels[50].activeSelf);
+        Assert.True(Gameplay.backgroundMusicManager.endKoreo.GetComponent<AudioSource>().isPlaying);
+        Assert.True(GameObject.Find("EndSquares").activeInHierarchy);
+        Do("key Space");
+        Do("wait 0.2");
+        Assert.True(GameObject.Find("EndSquare0").transform.position.y > 0.6f);
+    }
+
+    [Fact]
+    public void UnlockAndRatePopupsFollowTheBossLevelPassed()
+    {
+        RestartWith(g => g.SaveLastReachedLevel(1));
+        PracticeFrom(1);
+        (int boss, GameObject popup)[] cases = { (9, Gm.unlockCanvas2), (14, Gm.unlockCanvas3), (39, Gm.unlockCanvas4), (24, null) };
+        foreach ((int boss, GameObject popup) in cases)
+        {
+            Gameplay.DisableCurrentLevel();
+            Gameplay.levelIndex = boss;
+            Gameplay.isInBonusMode = true;
+            Gameplay.EndBonusMode();
+            Do("wait 1.2");
+            Assert.Equal(boss + 1, Gameplay.levelIndex);
+            foreach (GameObject canvas in new[] { Gm.unlockCanvas1, Gm.unlockCanvas2, Gm.unlockCanvas3, Gm.unlockCanvas4 })
+                Assert.Equal(canvas == popup, canvas.activeSelf);
+            if (popup != null) Host.FindButton(popup.name + "/ContinueButton").Click();
+            else Do("wait 2");
+            Do("wait 0.5");
+            Assert.True(Gameplay.levels[boss + 1].activeSelf);
+        }
+        Assert.Equal(1, PlayerPrefs.GetInt("rateUsPopupShown"));
+        Assert.Equal(1, PlayerPrefs.GetInt("rateUsPopupShown2"));
+    }
+
+    [Fact]
+    public void BonusCoinsAreCollectedByThePlayerOrDisappearAndThenTheRoundEnds()
+    {
+        GameManager gm = RestartWith(g => g.SaveLastReachedLevel(4));
+        PracticeFrom(4);
+        GameplayManager gameplay = Gameplay;
+        gameplay.isInBonusMode = true;
+        gameplay.bonusCoinsToCollect = 2;
+        Transform paths = gameplay.bonusManager.transform;
+        foreach (int path in new[] { 1, 2 })
+        {
+            GameObject coin = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Coin"), paths.GetChild(path).GetChild(0).position, Quaternion.identity);
+            coin.GetComponent<Coin>().Initialize(1, paths.GetChild(path).gameObject, 10f, gm, gameplay);
+        }
+        int coins = gm.playerSavedData.coins;
+        Do("wait 1.5");
+        Assert.Equal(1, gameplay.bonusCoinsCollected);
+        Assert.Equal(coins + 1, gm.playerSavedData.coins);
+        Assert.True(gameplay.isInBonusMode);
+        Do("wait 1");
+        Assert.False(gameplay.isInBonusMode);
+        Assert.Equal(0, gameplay.bonusCoinsToCollect);
+        Assert.Equal(5, gameplay.levelIndex);
+    }
+}
