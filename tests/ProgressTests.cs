@@ -21,3 +21,35 @@ public class ProgressTests : GameTest
         Assert.Contains("CoinsTextTitle: 70", ScreenText);
     }
 }
+
+public class SaveFileTests : GameTest
+{
+    [Fact]
+    public void NoSaveFileYetGivesNewDataWithTheDefaultSkin()
+    {
+        GameManager gm = StartAtTitle();
+        Assert.False(System.IO.File.Exists(System.IO.Path.Combine(dataFolder, "playerData.json")));
+        Assert.Equal(new[] { 0 }, gm.playerSavedData.boughtSkins);
+        Assert.Equal(0, gm.playerSavedData.equippedSkin);
+        Assert.Empty(gm.playerSavedData.completedAchievements);
+        gm.UpdateSavedData();
+        Assert.Equal(1, Persistency.Load().timesPlayed);
+    }
+
+    [Fact]
+    public void BestScoresAreKeptOnlyWhenBeaten()
+    {
+        GameManager gm = StartAtTitle();
+        gm.gameMode = 1;
+        gm.score = 30;
+        gm.UpdateSavedData();
+        gm.score = 20;
+        gm.UpdateSavedData();
+        Assert.Equal(30, Persistency.Load().arcadeBestScore);
+        gm.gameMode = 2;
+        gm.UpdateSavedData();
+        Assert.Equal(20, Persistency.Load().trainingBestScore);
+        Assert.Equal(20, Persistency.Load().trainingLastScore);
+        Assert.Equal(3, Persistency.Load().timesPlayed);
+    }
+}
