@@ -103,3 +103,53 @@ public class BossTests : GameTest
         Assert.Equal(5, gameplay.levelIndex);
     }
 }
+
+public class HazardTests : GameTest
+{
+    static void WaitFor(System.Func<bool> condition, bool jump = true)
+    {
+        Play(10, jump, condition);
+        Assert.True(condition());
+    }
+
+    [Fact]
+    public void LaserChargesHarmlesslyThenFiresAndAHitPutsItBack()
+    {
+        RestartWith(g => g.SaveLastReachedLevel(19));
+        PracticeFrom(19);
+        LaserEnemy laser = Gameplay.levels[19].GetComponentInChildren<LaserEnemy>();
+        Collider2D beam = laser.GetComponent<Collider2D>();
+        WaitFor(() => laser.GetComponent<SpriteRenderer>().color.a == 0.3f);
+        Assert.False(beam.enabled);
+        Assert.True(beam.isTrigger);
+        WaitFor(() => beam.enabled);
+        Assert.Equal(1f, laser.GetComponent<SpriteRenderer>().color.a);
+        WaitFor(() => Gameplay.livesLostInCurrentLevel > 0);
+        Assert.False(beam.enabled);
+        Assert.Equal(0f, laser.GetComponent<SpriteRenderer>().color.a);
+        WaitFor(() => laser.GetComponent<SpriteRenderer>().color.a == 0.3f);
+    }
+
+    [Fact]
+    public void GrowingEnemyGrowsWhileMovingAndAHitShrinksItBack()
+    {
+        RestartWith(g => g.SaveLastReachedLevel(9));
+        PracticeFrom(9);
+        Transform growing = Gameplay.levels[9].GetComponentInChildren<GrowingEnemy>().transform;
+        WaitFor(() => growing.localScale.x > 1.2f);
+        WaitFor(() => Gameplay.livesLostInCurrentLevel > 0, false);
+        Assert.Equal(1f, growing.localScale.x);
+        WaitFor(() => growing.localScale.x > 1.2f);
+    }
+
+    [Fact]
+    public void RotatingBossTurnsWhileMovingAndAHitTurnsItBack()
+    {
+        RestartWith(g => g.SaveLastReachedLevel(14));
+        PracticeFrom(14);
+        Transform boss = Gameplay.levels[14].GetComponentInChildren<RotatingBoss>().transform;
+        WaitFor(() => boss.localEulerAngles.z > 20);
+        WaitFor(() => Gameplay.livesLostInCurrentLevel > 0, false);
+        Assert.Equal(0f, boss.localEulerAngles.z);
+    }
+}

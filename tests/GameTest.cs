@@ -49,11 +49,12 @@ public abstract class GameTest : IDisposable
     protected static GameManager Gm => UnityEngine.Object.FindObjectOfType<GameManager>();
     protected static GameplayManager Gameplay => UnityEngine.Object.FindObjectOfType<GameplayManager>();
 
-    /// <summary>Lets game time pass, jumping over each enemy that runs at the player when asked to.</summary>
-    protected static void Play(float seconds, bool jump = true)
+    /// <summary>Lets game time pass (until a condition holds, if given), jumping over each enemy that runs at
+    /// the player when asked to.</summary>
+    protected static void Play(float seconds, bool jump = true, Func<bool> until = null)
     {
         var last = new System.Collections.Generic.Dictionary<GameObject, float>();
-        for (int i = 0; i < seconds * 30; i++)
+        for (int i = 0; i < seconds * 30 && (until == null || !until()); i++)
         {
             PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
             foreach (Collider2D enemy in UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.tag == "Enemy" && c.enabled))
