@@ -117,7 +117,7 @@ public class HazardTests : GameTest
     {
         RestartWith(g => g.SaveLastReachedLevel(19));
         PracticeFrom(19);
-        LaserEnemy laser = Gameplay.levels[19].GetComponentInChildren<LaserEnemy>();
+        LaserEnemy laser = Gameplay.levels[19].GetComponentInChildren<LaserEnemy>(true);
         Collider2D beam = laser.GetComponent<Collider2D>();
         WaitFor(() => laser.GetComponent<SpriteRenderer>().color.a == 0.3f);
         Assert.False(beam.enabled);
@@ -135,7 +135,7 @@ public class HazardTests : GameTest
     {
         RestartWith(g => g.SaveLastReachedLevel(9));
         PracticeFrom(9);
-        Transform growing = Gameplay.levels[9].GetComponentInChildren<GrowingEnemy>().transform;
+        Transform growing = Gameplay.levels[9].GetComponentInChildren<GrowingEnemy>(true).transform;
         WaitFor(() => growing.localScale.x > 1.2f);
         WaitFor(() => Gameplay.livesLostInCurrentLevel > 0, false);
         Assert.Equal(1f, growing.localScale.x);
@@ -147,7 +147,7 @@ public class HazardTests : GameTest
     {
         RestartWith(g => g.SaveLastReachedLevel(14));
         PracticeFrom(14);
-        Transform boss = Gameplay.levels[14].GetComponentInChildren<RotatingBoss>().transform;
+        Transform boss = Gameplay.levels[14].GetComponentInChildren<RotatingBoss>(true).transform;
         WaitFor(() => boss.localEulerAngles.z > 20);
         WaitFor(() => Gameplay.livesLostInCurrentLevel > 0, false);
         Assert.Equal(0f, boss.localEulerAngles.z);

@@ -5,7 +5,7 @@ using Xunit;
 
 public class PracticeTests : GameTest
 {
-    static BGCcCursorChangeLinear Cursor => Gameplay.levels[Gameplay.levelIndex].GetComponentInChildren<BGCcCursorChangeLinear>();
+    static BGCcCursorChangeLinear Cursor => Gameplay.levels[Gameplay.levelIndex].GetComponentInChildren<BGCcCursorChangeLinear>(true);
 
     [Fact]
     public void PracticeRunScoresEachObstacleAndTheTenthEndsTheLevel()

@@ -18,6 +18,8 @@ public class StartTests : GameTest
         Assert.True(Tenjin.getInstance("YOUR_TENJIN_API_KEY").optedIn);
         Assert.Equal("Title", Scene);
         Assert.DoesNotContain("TermsOfServicesCanvas", ScreenText);
+        Assert.Null(Host.FindButton("GoToArcadeModeButton"));
+        Assert.Null(Host.FindButton("ShopButton"));
 
         Start();
         Assert.Equal("Title", Scene);

@@ -46,7 +46,7 @@ public class WorldTests : GameTest
         Animator dance = Gameplay.player.transform.Find("Sprite").GetComponent<Animator>();
         Do("wait 1.5");
         Assert.StartsWith("PlayerDance", dance.currentState);
-        Assert.InRange(Gameplay.levels[12].GetComponentInChildren<LineRenderer>().material.color.a, 0.01f, 0.9f);
+        Assert.InRange(Gameplay.levels[12].GetComponentInChildren<LineRenderer>(true).material.color.a, 0.01f, 0.9f);
         Assert.NotEqual(0, effect.localEulerAngles.z);
 
         Do("key G");

@@ -149,9 +149,9 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() where T : Component
+        public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component
         {
-            foreach (GameObject go in transform.Descendants(true)) { T c = go.GetComponent<T>(); if (c != null) return c; }
+            foreach (GameObject go in transform.Descendants(includeInactive)) { T c = go.GetComponent<T>(); if (c != null) return c; }
             return null;
         }
 
@@ -185,7 +185,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component { return go.GetComponentInChildren<T>(includeInactive); }
         public bool CompareTag(string t) { return go.tag == t; }
     }
 
