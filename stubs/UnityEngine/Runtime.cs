@@ -140,7 +140,11 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (typeof(Sprite) == type || typeof(Material) == type)
-                return (Object)Activator.CreateInstance(type).With(o => ((Object)o).name = path);
+            {
+                Object blank = (Object)Activator.CreateInstance(type);
+                blank.name = path;
+                return blank;
+            }
             if (loaded.TryGetValue(path, out Object cached) && type.IsInstanceOfType(cached)) return cached;
             Object result = null;
             if (prefabBuilders.TryGetValue(path, out Func<GameObject> build) && type.IsAssignableFrom(typeof(GameObject)))
@@ -158,8 +162,6 @@ namespace UnityEngine
             if (result != null) loaded[path] = result;
             return result;
         }
-
-        static object With(this object o, Action<object> set) { set(o); return o; }
     }
 
     public static class JsonUtility
