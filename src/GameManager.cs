@@ -1027,6 +1027,7 @@ public class GameManager : MonoBehaviour {
     }
 
     void AE_OpenMenu(string menu_type){
+        AnalyticsEvent.Custom("open_menu_" + menu_type);
     }
 
     void AE_ShowPopup(string popup_type){

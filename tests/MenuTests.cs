@@ -35,7 +35,7 @@ public class MenuTests : GameTest
         Assert.Equal("Title", Scene);
         Assert.False(Gm.isGameStarted);
         Assert.Equal(1, Time.timeScale);
-        Assert.Contains("exit_button {level: 0", AnalyticsEvent.Sent.Last());
+        Assert.Contains("exit_button {level: 0", AnalyticsEvent.Sent[^2]);
     }
 
     [Fact]

@@ -36,6 +36,7 @@ public class OptionsTests : GameTest
     {
         GameManager gm = StartAtTitle();
         Do("click OptionsButton");
+        Assert.Equal("open_menu_options", UnityEngine.Analytics.AnalyticsEvent.Sent[^1]);
         UnityEngine.UI.Image music = GameObject.Find("MusicButton").transform.GetChild(0).GetComponent<UnityEngine.UI.Image>();
         Assert.Equal("Sprites/UI/MusicOnButton", music.sprite.name);
         Do("click MusicButton");
