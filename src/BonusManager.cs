@@ -35,9 +35,9 @@ public class BonusManager : MonoBehaviour {
         // Gives 16 to 25 coins, since the integer Random.Range excludes 10.
         quantityToSpawn = 17 + Random.Range(-1, 10);
 
-        // In Training, levels already reached before get a quarter of the coins, e.g. 20 becomes 5
-        // by integer division.
-        if((gameManager.gameMode == (int)GameManager.GameMode.Training && gameManager.playerSavedData.maxLevelTrainingReached+1 > gameplayManager.levelIndex))
+        // In Training, a boss passed before (the saved maximum is past the next level) gets a quarter
+        // of the coins, e.g. 20 becomes 5 by integer division.
+        if((gameManager.gameMode == (int)GameManager.GameMode.Training && gameManager.playerSavedData.maxLevelTrainingReached > gameplayManager.levelIndex+1))
         {
             quantityToSpawn = quantityToSpawn/4;
         }

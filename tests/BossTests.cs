@@ -26,6 +26,8 @@ public class BossTests : GameTest
         Assert.True(Gameplay.backgroundMusicManager.bonusKoreo.activeSelf);
         Assert.Equal(5, gm.playerSavedData.maxLevelTrainingReached);
         Assert.Equal(1, PlayerPrefs.GetInt("shop"));
+        Do("wait 2.5");
+        Assert.InRange(Gameplay.bonusCoinsToCollect, 16, 25);
 
         for (int i = 0; i < 40 && !gm.unlockCanvas1.activeSelf; i++) Do("wait 0.5");
         Assert.False(Gameplay.isInBonusMode);
@@ -35,6 +37,15 @@ public class BossTests : GameTest
         Do("wait 0.5");
         Assert.True(Gameplay.levels[5].activeSelf);
         Assert.DoesNotContain("UnlockCanvas1", ScreenText);
+
+        Play(30, until: () => Gameplay.levelIndex == 6);
+        Do("click PauseButton");
+        Do("click ExitButton");
+        Do("wait 2");
+        PracticeFrom(4);
+        Do("wait 13.5");
+        Assert.True(Gameplay.isInBonusMode);
+        Assert.InRange(Gameplay.bonusCoinsToCollect, 4, 6);
     }
 
     [Fact]
