@@ -49,12 +49,17 @@ public static class Host
         return false;
     }
 
-    /// <summary>The active button named NAME, or whose path ends in NAME ("3/BuyButton"); of two,
-    /// the one drawn on top (later in the hierarchy).</summary>
+    /// <summary>The active button named NAME, or whose path ends in NAME ("3/BuyButton"), on the top
+    /// canvas that has an active button (drawn last), which takes the touches; of two, the one drawn
+    /// on top (later in the hierarchy).</summary>
     public static Button FindButton(string name)
     {
-        return GameObject.FindObjectsOfType<Button>().LastOrDefault(b => b.gameObject.activeInHierarchy && (b.name == name || PathOf(b.transform).EndsWith("/" + name)));
+        Button[] active = GameObject.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy).ToArray();
+        Canvas top = GameObject.FindObjectsOfType<Canvas>().LastOrDefault(c => active.Any(b => CanvasOf(b.transform) == c));
+        return active.LastOrDefault(b => CanvasOf(b.transform) == top && (b.name == name || PathOf(b.transform).EndsWith("/" + name)));
     }
+
+    static Canvas CanvasOf(Transform t) { return t == null ? null : t.GetComponent<Canvas>() != null ? t.GetComponent<Canvas>() : CanvasOf(t.parent); }
 
     static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }
 

@@ -11,6 +11,9 @@ public class StartTests : GameTest
         Assert.Contains("[TermsOfServicesCanvas]", ScreenText);
         Assert.False(IronSource.Agent.consent);
         Assert.False(Tenjin.getInstance("YOUR_TENJIN_API_KEY").optedIn);
+        Assert.False(Host.Command("click PlayButton"));
+        Do("wait 1");
+        Assert.Equal("PreTitle", Scene);
 
         Do("click AcceptButton");
         Assert.Equal(1, PlayerPrefs.GetInt("tos_accepted"));
