@@ -194,7 +194,8 @@ static class PreTitleScene
         Click(rules.transform, "FreeCoinsButton", ads.ShowRewardedAdArcadeMode);
         Click(rules.transform, "CloseButton", gm.HideArcadeModePopupWithAnimation);
 
-        GameObject confirm = Canvas("ConfirmPlayPopup", t);
+        // The continue popup is a popup of the start screen: it goes when the start screen goes.
+        GameObject confirm = Canvas("ConfirmPlayPopup", start.transform);
         gm.confirmPlayPopup = confirm;
         Label(confirm.transform, "Text", "Continue where you left off?", "continue");
         Click(confirm.transform, "ContinueButton", gm.StartGame);

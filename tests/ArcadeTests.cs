@@ -92,6 +92,8 @@ public class ArcadeTests : GameTest
         Assert.Contains("[ConfirmPlayPopup]", ScreenText);
         Do("click ContinueButton");
         Do("wait 2");
+        Assert.DoesNotContain("ConfirmPlayPopup", ScreenText);
+        Assert.False(Host.Command("click NewGameButton"));
         Assert.Equal(3, Gameplay.levelIndex);
         Assert.Equal(2, Gameplay.arcadeLives);
         Assert.Equal(30, gm.playerSavedData.coins);
