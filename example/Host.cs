@@ -1,5 +1,6 @@
 // The host's part: registers the scenes and prefabs, loads PreTitle, and carries out the typed
-// commands (key KEY, click NAME, wait SECONDS), printing the screen in words after each.
+// commands (key KEY, click NAME, wait SECONDS, app pause|resume), printing the screen in words
+// after each.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -40,6 +41,10 @@ public static class Host
                 Button button = FindButton(parts[1]);
                 if (button == null || !button.Click()) return false;
                 EngineLoop.Frame();
+                return true;
+            case "app":
+                if (parts[1] != "pause" && parts[1] != "resume") return false;
+                EngineLoop.SendApplicationPause(parts[1] == "pause");
                 return true;
             case "wait":
                 if (!float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return false;

@@ -76,6 +76,21 @@ public abstract class GameTest : IDisposable
 
     protected static string ScreenText => Host.Screen();
 
+    /// <summary>What the game and its stand-ins print while the commands run.</summary>
+    protected static string Printed(params string[] commands)
+    {
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        UnityEngine.Debug.quiet = false;
+        try { foreach (string command in commands) Do(command); }
+        finally
+        {
+            UnityEngine.Debug.quiet = true;
+            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        }
+        return printed.ToString().Replace("\r", "");
+    }
+
     public void Dispose()
     {
         server.Dispose();

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -93,16 +92,9 @@ public class OptionsTests : GameTest
         Do("click BackButton");
         Do("wait 0.5");
 
-        StringWriter opened = new StringWriter();
-        System.Console.SetOut(opened);
-        try
-        {
-            Do("click RateUsButton");
-            Do("click WebsiteButton");
-        }
-        finally { System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true }); }
-        Assert.Contains("[open url] market://details?id=", opened.ToString());
-        Assert.Contains("[open url] https://example.com/", opened.ToString());
+        string opened = Printed("click RateUsButton", "click WebsiteButton");
+        Assert.Contains("[open url] market://details?id=", opened);
+        Assert.Contains("[open url] https://example.com/", opened);
 
         Do("click PurchasesButton");
         Assert.Contains("<Pack500Button>", ScreenText);

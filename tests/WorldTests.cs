@@ -153,4 +153,16 @@ public class WorldTests : GameTest
         Assert.Contains(AnalyticsEvent.Sent, e => e.StartsWith("training_level_passed {level: 7, tries: 0"));
         Assert.Equal("quit_during_interstitial", AnalyticsEvent.Sent.Last());
     }
+
+    [Fact]
+    public void SendingTheAppAwayAndBackTellsTheAdsAttributionAndAnalytics()
+    {
+        StartAtTitle();
+        Do("click PlayButton");
+        Do("wait 2");
+        string[] printed = Printed("app pause", "app resume").Split('\n', StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal(new[] { "[analytics] application_focused_false", "[ads] application pause True", "[attribution] connect", "[ads] application pause False", "[analytics] application_paused", "[analytics] application_focused_on" },
+            printed.Select(line => line.Split(" {")[0]));
+        Assert.Contains("application_paused {level: 0, tries: 0", printed[4]);
+    }
 }

@@ -92,6 +92,15 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        /// <summary>The app sent away (true) or back (false): the scripts of active objects get
+        /// OnApplicationFocus and OnApplicationPause, in the order the engine sends them.</summary>
+        public static void SendApplicationPause(bool paused)
+        {
+            foreach (string message in paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" })
+                foreach (MonoBehaviour mb in LiveBehaviours().ToList())
+                    if (IsLive(mb)) mb.SendMessageByName(message, message == "OnApplicationPause" ? paused : !paused);
+        }
+
         /// <summary>Start, once, for each live behaviour that has not had it.</summary>
         static void RunStarts()
         {
