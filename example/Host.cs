@@ -68,8 +68,9 @@ public static class Host
 
     static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }
 
-    /// <summary>The screen in words: the active canvases with their texts and buttons, and in the
-    /// Game scene the score, the player and the enemies.</summary>
+    /// <summary>The screen in words: the active canvases with their texts and buttons; in the Game
+    /// scene the score, the player and the enemies; in Title and Game the music that plays, the
+    /// background effects shown, the player's animation and the camera's background.</summary>
     public static string Screen()
     {
         StringBuilder s = new StringBuilder();
@@ -92,8 +93,23 @@ public static class Host
             int coins = gameplay.bonusManager.coinsContainer.transform.childCount;
             if (coins > 0) s.AppendLine("bonus coins " + coins);
         }
+        PlayerController player = GameObject.FindObjectOfType<PlayerController>();
+        if (player != null)
+        {
+            s.AppendLine("music " + List(GameObject.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.GetComponent<SonicBloom.Koreo.KoreographyTempo>() != null)
+                .Select(a => a.gameObject.name + " (volume " + a.volume.ToString("0.00", CultureInfo.InvariantCulture) + ")")));
+            TitleBackgroundMusic title = GameObject.FindObjectOfType<TitleBackgroundMusic>();
+            GameObject[] sets = gameplay != null
+                ? gameplay.sfxManager.tracksContainer.transform.Cast<Transform>().Select(t => t.gameObject).Concat(new[] { gameplay.sfxManager.bossFX, gameplay.sfxManager.bonusFX }).ToArray()
+                : title != null ? new[] { title.sfxContainer } : new GameObject[0];
+            s.AppendLine("effects " + List(sets.Where(set => set.activeInHierarchy).Select(set => set.name)));
+            s.AppendLine("player animation " + List(new[] { player.transform.Find("Sprite").GetComponent<Animator>().currentState }.Where(state => state != "")));
+            s.AppendLine("camera background " + Camera.main.backgroundColor);
+        }
         return s.ToString();
     }
+
+    static string List(System.Collections.Generic.IEnumerable<string> items) { return items.Any() ? string.Join(", ", items) : "none"; }
 
     static void Describe(Transform t, StringBuilder s)
     {

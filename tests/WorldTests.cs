@@ -48,9 +48,15 @@ public class WorldTests : GameTest
         Assert.StartsWith("PlayerDance", dance.currentState);
         Assert.InRange(Gameplay.levels[12].GetComponentInChildren<LineRenderer>(true).material.color.a, 0.01f, 0.9f);
         Assert.NotEqual(0, effect.localEulerAngles.z);
+        string screen = ScreenText;
+        Assert.Contains("music Track1 (volume ", screen);
+        Assert.Contains("effects TrackFX1\n", screen);
+        Assert.Contains("player animation PlayerDance", screen);
+        Assert.Contains("camera background " + Gm.practiceModeBackgroundColor, screen);
 
         Do("key G");
         Assert.True(Gameplay.sfxManager.tracksContainer.transform.GetChild(2).gameObject.activeSelf);
+        Assert.Contains("effects TrackFX2\n", ScreenText);
         Assert.True(tracks.GetChild(1).GetComponent<AudioSource>().isPlaying);
 
         music.FadeOutMusic();
