@@ -131,7 +131,7 @@ static class GameScene
             block.Add<SpriteRenderer>();
             block.Box(1, 1);
             Make("HitEffect", block.transform).Inactive();
-            block.Add<BlockEnemy>(b => b.positions = new[] { new Vector3(4, 0.5f, 0), new Vector3(-4, 0.5f, 0), new Vector3(0, 0, -1), new Vector3(5, 0.5f, 0), new Vector3(-5, 0.5f, 0) });
+            block.Add<BlockEnemy>(b => b.positions = new[] { new Vector3(4, 0.5f, 0), new Vector3(0, 0.5f, 0), new Vector3(0, 0, -1), new Vector3(5, 0.5f, 0), new Vector3(-5, 0.5f, 0) });
             return;
         }
         bool open = controller.levelType == LevelController.LevelType.OpenLine;

@@ -16,10 +16,10 @@ public class BossTests : GameTest
         Do("wait 2");
         Assert.True(Gameplay.levels[4].activeSelf);
         Assert.True(gm.bossFightText.gameObject.activeSelf);
-        Do("wait 4");
+        Play(4);
         Assert.True(Gameplay.backgroundMusicManager.bossKoreo.GetComponent<AudioSource>().isPlaying);
 
-        Do("wait 5");
+        Play(5);
         Assert.True(Gameplay.isInBonusMode);
         Assert.False(Gameplay.isInBossMode);
         Assert.True(Gameplay.sfxManager.bonusFX.activeSelf);
@@ -27,7 +27,7 @@ public class BossTests : GameTest
         Assert.Equal(5, gm.playerSavedData.maxLevelTrainingReached);
         Assert.Equal(1, PlayerPrefs.GetInt("shop"));
         Do("wait 2.5");
-        Assert.InRange(Gameplay.bonusCoinsToCollect, 16, 25);
+        Assert.InRange(Gameplay.bonusCoinsToCollect, 16, 26);
 
         for (int i = 0; i < 40 && !gm.unlockCanvas1.activeSelf; i++) Do("wait 0.5");
         Assert.False(Gameplay.isInBonusMode);
@@ -43,9 +43,25 @@ public class BossTests : GameTest
         Do("click ExitButton");
         Do("wait 2");
         PracticeFrom(4);
-        Do("wait 13.5");
+        Play(13.5f);
         Assert.True(Gameplay.isInBonusMode);
         Assert.InRange(Gameplay.bonusCoinsToCollect, 4, 6);
+    }
+
+    [Fact]
+    public void ABlockOnThePlayersSpotHitsAndPutsTheBlockBossBackToItsStart()
+    {
+        RestartWith(g => g.SaveLastReachedLevel(4));
+        PracticeFrom(4);
+        BlockEnemy block = Gameplay.levels[4].GetComponentInChildren<BlockEnemy>(true);
+        Play(10, false, () => Gameplay.livesLostInCurrentLevel > 0);
+        Assert.Equal(new Vector3(0, 0.5f, 0), block.transform.position);
+        Assert.Equal(new Color(1, 0, 0, 1), block.GetComponent<SpriteRenderer>().color);
+        Do("wait 1");
+        Assert.Equal(block.positions[0], block.transform.position);
+        Play(3);
+        Assert.Equal(1, Gameplay.livesLostInCurrentLevel);
+        Assert.Equal(4, Gameplay.levelIndex);
     }
 
     [Fact]

@@ -50,7 +50,7 @@ public abstract class GameTest : IDisposable
     protected static GameplayManager Gameplay => UnityEngine.Object.FindObjectOfType<GameplayManager>();
 
     /// <summary>Lets game time pass (until a condition holds, if given), jumping over each enemy that runs at
-    /// the player when asked to.</summary>
+    /// the player and each block shown on the player's spot when asked to.</summary>
     protected static void Play(float seconds, bool jump = true, Func<bool> until = null)
     {
         var last = new System.Collections.Generic.Dictionary<GameObject, float>();
@@ -68,6 +68,8 @@ public abstract class GameTest : IDisposable
                 }
                 last[enemy.gameObject] = dx;
             }
+            foreach (BlockEnemy block in UnityEngine.Object.FindObjectsOfType<BlockEnemy>())
+                if (jump && block.GetComponent<SpriteRenderer>().color.a == 0.3f && Math.Abs(block.transform.position.x - player.transform.position.x) < 1) Input.Press(KeyCode.Space);
             EngineLoop.Frame();
         }
     }
