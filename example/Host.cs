@@ -59,12 +59,17 @@ public static class Host
     /// on top (later in the hierarchy).</summary>
     public static Button FindButton(string name)
     {
-        Button[] active = GameObject.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy).ToArray();
-        Canvas top = GameObject.FindObjectsOfType<Canvas>().LastOrDefault(c => active.Any(b => CanvasOf(b.transform) == c));
-        return active.LastOrDefault(b => CanvasOf(b.transform) == top && (b.name == name || PathOf(b.transform).EndsWith("/" + name)));
+        var active = GameObject.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy).Select(b => (button: b, canvas: CanvasOf(b.transform))).ToArray();
+        Canvas top = GameObject.FindObjectsOfType<Canvas>().LastOrDefault(c => active.Any(a => a.canvas == c));
+        return active.Where(a => a.canvas == top).Select(a => a.button).LastOrDefault(b => b.name == name || PathOf(b.transform).EndsWith("/" + name));
     }
 
-    static Canvas CanvasOf(Transform t) { return t == null ? null : t.GetComponent<Canvas>() != null ? t.GetComponent<Canvas>() : CanvasOf(t.parent); }
+    static Canvas CanvasOf(Transform t)
+    {
+        if (t == null) return null;
+        Canvas canvas = t.GetComponent<Canvas>();
+        return canvas != null ? canvas : CanvasOf(t.parent);
+    }
 
     static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }
 
@@ -103,7 +108,8 @@ public static class Host
                 ? gameplay.sfxManager.tracksContainer.transform.Cast<Transform>().Select(t => t.gameObject).Concat(new[] { gameplay.sfxManager.bossFX, gameplay.sfxManager.bonusFX }).ToArray()
                 : title != null ? new[] { title.sfxContainer } : new GameObject[0];
             s.AppendLine("effects " + List(sets.Where(set => set.activeInHierarchy).Select(set => set.name)));
-            s.AppendLine("player animation " + List(new[] { player.transform.Find("Sprite").GetComponent<Animator>().currentState }.Where(state => state != "")));
+            string state = player.transform.Find("Sprite").GetComponent<Animator>().currentState;
+            s.AppendLine("player animation " + (state == "" ? "none" : state));
             s.AppendLine("camera background " + Camera.main.backgroundColor);
         }
         return s.ToString();
