@@ -100,8 +100,8 @@ public class BackgroundMusicManager : MonoBehaviour
         }
         else
         {
-            // Ten levels share one track, e.g. levelIndex 23 gives index 2.
-            index = gameplayManager.levelIndex / 10;
+            // Ten levels share one track, e.g. levelIndex 23 gives index 2; past the last track, the last.
+            index = Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
 
             koreographs[index].GetComponent<AudioSource>().Pause();
         }
@@ -119,7 +119,7 @@ public class BackgroundMusicManager : MonoBehaviour
         }
         else
         {
-            index = gameplayManager.levelIndex / 10;
+            index = Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
 
             koreographs[index].GetComponent<AudioSource>().Stop();
         }
@@ -137,7 +137,7 @@ public class BackgroundMusicManager : MonoBehaviour
         }
         else
         {
-            index = gameplayManager.levelIndex / 10;
+            index = Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
 
             koreographs[index].GetComponent<AudioSource>().UnPause();
         }
@@ -229,7 +229,7 @@ public class BackgroundMusicManager : MonoBehaviour
     {
         DisableAllTracks();
 
-        index = gameplayManager.levelIndex / 10;
+        index = Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
 
         koreographs[index].SetActive(true);
         koreographs[index].GetComponent<AudioSource>().Play();
@@ -281,11 +281,12 @@ public class BackgroundMusicManager : MonoBehaviour
     /// </summary>
     public void StartNextTrack(bool fromStart=false)
     {
-        index = gameplayManager.levelIndex / 10;
+        int next = gameplayManager.levelIndex / 10;
 
         // Past the last track nothing changes, and the current track keeps playing.
-        if(index < koreographsContainer.transform.childCount)
+        if(next < koreographsContainer.transform.childCount)
         {
+            index = next;
             DisableAllTracks();
 
             //Start new track
