@@ -48,7 +48,7 @@ public class Leaderboard : MonoBehaviour {
 	}
 
 	private IEnumerator _SubmitScoreRequest(int score) {
-		if(score > 0 && score < 500) {//online live score server, only scores from 1 to 499 are submitted, other values are skipped
+		if(score > 0 && score <= 500) {//online live score server, only scores from 1 to 500 are submitted, other values are skipped
 			WWWForm form = new WWWForm();
 			form.AddField("score", score);
 			form.AddField("generated_key", keys[score - 1]);
