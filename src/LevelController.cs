@@ -330,9 +330,15 @@ public class LevelController : MonoBehaviour
                     yield return new WaitForSeconds(0f);
                     if (mode == (int)GameplayManager.EnemyDisappearType.TryAgain)
                     {
+                        _MakeLineVisible();
                         _BackToStartPosition();
+                        _ResetSpeed();
                         Invoke("EnemyStartToMove", 0.4f);
 					}
+                    else if (mode == (int)GameplayManager.EnemyDisappearType.GoToNextLevel)
+                    {
+                        LevelCompleted();
+                    }
 				}
 			}
 		}
