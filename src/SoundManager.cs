@@ -295,11 +295,11 @@ public class SoundManager : MonoBehaviour
 
 	// play "Laser Landscape" SFX
 	public void PlayLaserLandscapeSound () {
-		sounds[32].Play();
+		PlaySound(32);
 	}
 
 	// play "Spiky Walls" SFX
 	public void PlaySpikyWallsSound () {
-		sounds[34].Play();
+		PlaySound(34);
 	}
 }

@@ -48,6 +48,9 @@ public class OptionsTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("SoundsOn"));
         gm.soundManager.PlayJumpSound();
         Assert.False(jump.isPlaying);
+        gm.soundManager.PlayLaserLandscapeSound();
+        gm.soundManager.PlaySpikyWallsSound();
+        Assert.False(gm.GetComponents<AudioSource>()[32].isPlaying || gm.GetComponents<AudioSource>()[34].isPlaying);
 
         Start();
         Do("click PlayButton");
