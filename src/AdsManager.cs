@@ -49,6 +49,33 @@ public class AdsManager : MonoBehaviour {
 		}
     }
 
+	void OnDestroy() {
+		if(!Application.isEditor) {
+			IronSourceEvents.onBannerAdLoadedEvent -= BannerAdLoadedEvent;
+			IronSourceEvents.onBannerAdLoadFailedEvent -= BannerAdLoadFailedEvent;
+			IronSourceEvents.onBannerAdClickedEvent -= BannerAdClickedEvent;
+			IronSourceEvents.onBannerAdScreenPresentedEvent -= BannerAdScreenPresentedEvent;
+			IronSourceEvents.onBannerAdScreenDismissedEvent -= BannerAdScreenDismissedEvent;
+			IronSourceEvents.onBannerAdLeftApplicationEvent -= BannerAdLeftApplicationEvent;
+
+			IronSourceEvents.onRewardedVideoAdOpenedEvent -= RewardedVideoAdOpenedEvent;
+			IronSourceEvents.onRewardedVideoAdClosedEvent -= RewardedVideoAdClosedEvent;
+			IronSourceEvents.onRewardedVideoAvailabilityChangedEvent -= RewardedVideoAvailabilityChangedEvent;
+			IronSourceEvents.onRewardedVideoAdStartedEvent -= RewardedVideoAdStartedEvent;
+			IronSourceEvents.onRewardedVideoAdEndedEvent -= RewardedVideoAdEndedEvent;
+			IronSourceEvents.onRewardedVideoAdRewardedEvent -= RewardedVideoAdRewardedEvent;
+			IronSourceEvents.onRewardedVideoAdShowFailedEvent -= RewardedVideoAdShowFailedEvent;
+
+			IronSourceEvents.onInterstitialAdReadyEvent -= InterstitialAdReadyEvent;
+			IronSourceEvents.onInterstitialAdLoadFailedEvent -= InterstitialAdLoadFailedEvent;
+			IronSourceEvents.onInterstitialAdShowSucceededEvent -= InterstitialAdShowSucceededEvent;
+			IronSourceEvents.onInterstitialAdShowFailedEvent -= InterstitialAdShowFailedEvent;
+			IronSourceEvents.onInterstitialAdClickedEvent -= InterstitialAdClickedEvent;
+			IronSourceEvents.onInterstitialAdOpenedEvent -= InterstitialAdOpenedEvent;
+			IronSourceEvents.onInterstitialAdClosedEvent -= InterstitialAdClosedEvent;
+		}
+	}
+
     public void LoadIronSrcBanner() {
     	//load banner ad, then display it
 		if(!Application.isEditor) {
