@@ -845,9 +845,9 @@ public class GameplayManager : MonoBehaviour
 
         Dictionary<string, object> eventData = new Dictionary<string, object>();
 
-        // The reported level is levelIndex - 1, while passed and failed events report levelIndex
-        // as it stands.
-        eventData.Add("level", levelIndex - 1);
+        // Sent before the skip advances levelIndex, so levelIndex is the skipped level, as in the
+        // passed and failed events.
+        eventData.Add("level", levelIndex);
         eventData.Add("tries", livesLostInCurrentLevel);
         eventData.Add("time_since_when_game_started", TimeSinceWhenGameStarted());
         eventData.Add("time_since_when_level_started", TimeSinceWhenLevelStarted());

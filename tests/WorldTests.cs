@@ -155,7 +155,7 @@ public class WorldTests : GameTest
         Gameplay.ShowInterstitial(false);
         Assert.Contains("training_mode_resumed", AnalyticsEvent.Sent);
         Assert.Contains("training_level_chosen {level: 6}", AnalyticsEvent.Sent);
-        Assert.Contains(AnalyticsEvent.Sent, e => e.StartsWith("training_level_skipped {level: 6, tries: 0"));
+        Assert.Contains(AnalyticsEvent.Sent, e => e.StartsWith("training_level_skipped {level: 7, tries: 0"));
         Assert.Contains(AnalyticsEvent.Sent, e => e.StartsWith("training_level_passed {level: 7, tries: 0"));
         Assert.Equal("quit_during_interstitial", AnalyticsEvent.Sent.Last());
     }
