@@ -84,8 +84,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Undoes Die: restores collider and sprite, re-equips the skin with physics off, and builds a
-    /// fresh hidden fragmentation for the next death.
+    /// Undoes Die: restores collider and sprite, re-equips the skin with physics off, clears the
+    /// last death's pieces and builds a fresh hidden fragmentation for the next death.
     /// </summary>
     public void ResetPlayer()
     {
@@ -93,6 +93,7 @@ public class PlayerController : MonoBehaviour
         GetComponent<BoxCollider2D>().enabled = true;
         spriteObject.GetComponent<SpriteRenderer>().enabled = true;
         EquipSkin();
+        CleanUpFragments();
         CreateFragmentationPrefab();
     }
 
@@ -231,11 +232,12 @@ public class PlayerController : MonoBehaviour
     {
         UnequipAllSkins();
         // A negative equippedSkin means no skin. Otherwise it must be below skins.Length. Physics
-        // stays off so the skin rides along with the player.
+        // stays off so the skin rides along with the player, back in its place after a death.
         if (gameManager.playerSavedData.equippedSkin >= 0)
         {
             skins[gameManager.playerSavedData.equippedSkin].SetActive(true);
             skins[gameManager.playerSavedData.equippedSkin].GetComponent<Rigidbody2D>().simulated = false;
+            skins[gameManager.playerSavedData.equippedSkin].transform.localPosition = accessoryStartPosition;
         }
     }
 
@@ -270,6 +272,7 @@ public class PlayerController : MonoBehaviour
         {
             skins[i] = child.gameObject;
             skins[i].SetActive(false);
+            accessoryStartPosition = child.localPosition;
             i += 1;
         }
     }
