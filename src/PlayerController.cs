@@ -122,6 +122,7 @@ public class PlayerController : MonoBehaviour
             {
                 gameManager.HideTutorialText1(true);
                 Invoke("LoadFirstLevel", 1f);
+                gameplayManager.isFirstJumpDone = true;
             }
             anim.Play("PlayerJump", -1, 0f);
             PlayJumpSound();
