@@ -162,7 +162,7 @@ public class GameManager : MonoBehaviour {
         transitionRect.FadeIn("Title");
         // Looked up each time because the player object depends on the loaded scene. It may be
         // missing, so it is checked for null here, unlike in HideShopMenu.
-        player = FindObjectOfType<PlayerController>() as PlayerController;
+        player = FindObjectOfType<PlayerController>();
         if(player != null){
             player.EquipSkin();
         }
@@ -781,7 +781,7 @@ public class GameManager : MonoBehaviour {
 
     public void HideShopMenu(){
         soundManager.PlayGUISound2();
-        player = FindObjectOfType<PlayerController>() as PlayerController;
+        player = FindObjectOfType<PlayerController>();
         player.EquipSkin();
         shopMenuCanvas.GetComponent<ShopTab>().StopScrollRectInertia();
         shopMenuCanvas.GetComponent<AnimatedCanvas>().Hide();
@@ -829,9 +829,9 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void HideArcadeModeExtraLifeCanvas(){
         arcadeModeExtraLifeCanvas.GetComponent<AnimatedCanvas>().Hide();
-        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>() as GameplayManager; 
+        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>(); 
         gameplayManager.ArcadeGameOver();
-        PlayerController player = FindObjectOfType<PlayerController>() as PlayerController; 
+        PlayerController player = FindObjectOfType<PlayerController>(); 
         player.ArcadeDie(null);
         
     }
@@ -854,7 +854,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void HideUnlockCanvas1(){
         unlockCanvas1.GetComponent<AnimatedCanvas>().Hide();
-        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>() as GameplayManager; 
+        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>(); 
         gameplayManager._LoadLevel();
     }
 
@@ -866,7 +866,7 @@ public class GameManager : MonoBehaviour {
 
     public void HideUnlockCanvas2(){
         unlockCanvas2.GetComponent<AnimatedCanvas>().Hide();
-        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>() as GameplayManager; 
+        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>(); 
         gameplayManager._LoadLevel();
     }
 
@@ -879,13 +879,13 @@ public class GameManager : MonoBehaviour {
     }
 
     public void LoadLevelDelayed(){
-        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>() as GameplayManager; 
+        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>(); 
         gameplayManager._LoadLevel();
     }
 
     public void HideUnlockCanvas3(){
         unlockCanvas3.GetComponent<AnimatedCanvas>().Hide();
-        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>() as GameplayManager; 
+        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>(); 
         gameplayManager._LoadLevel();
     }
 
@@ -896,7 +896,7 @@ public class GameManager : MonoBehaviour {
 
     public void HideUnlockCanvas4(){
         unlockCanvas4.GetComponent<AnimatedCanvas>().Hide();
-        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>() as GameplayManager; 
+        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>(); 
         gameplayManager._LoadLevel();
     }
 
@@ -1017,7 +1017,7 @@ public class GameManager : MonoBehaviour {
 
     // Analytics
     void AE_ExitGame(){
-        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>() as GameplayManager;
+        GameplayManager gameplayManager = FindObjectOfType<GameplayManager>();
         AnalyticsEvent.Custom("exit_button", new Dictionary<string, object>{
             { "level",  gameplayManager.levelIndex },
             { "tries",  gameplayManager.livesLostInCurrentLevel },
