@@ -573,8 +573,8 @@ public class GameManager : MonoBehaviour {
         string toReturn = "";
 
         // Buying and equipping share one action. An item not yet owned is paid for and added but
-        // not equipped. An item already owned is equipped free of charge. The caller reads the
-        // returned "bought" or "equipped".
+        // not equipped. An item already owned is equipped free of charge. It returns
+        // "bought" or "equipped".
         if(!ItemIsAlreadyBought(index)){
             //not bought, so we buy it, with a positive sound
             playerSavedData.coins -= price;

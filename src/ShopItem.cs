@@ -75,7 +75,7 @@ public class ShopItem : MonoBehaviour
 		// Coins equal to the price are enough. With too few coins nothing happens and no event is
 		// sent.
 		if (gameManager.playerSavedData.coins >= price) {
-			string itemString = gameManager.SetItemAsBought(index, price);
+			gameManager.SetItemAsBought(index, price);
 			HandleButtons();
 
 			// The analytics event is sent only after a successful purchase.
@@ -86,7 +86,7 @@ public class ShopItem : MonoBehaviour
 
 	// called when player equips item
 	public void EquipItem () {
-		string itemString = gameManager.SetItemAsBought(index, price);
+		gameManager.SetItemAsBought(index, price);
 		HandleButtons();
 		// Equipping also closes the shop menu.
 		gameManager.HideShopMenu();
