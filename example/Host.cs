@@ -90,7 +90,7 @@ public static class Host
         if (gameplay != null && gameplay.gameManager != null)
         {
             GameManager gm = gameplay.gameManager;
-            s.AppendLine("level " + gameplay.levelIndex + "  score " + gm.score + "  coins " + gm.playerSavedData.coins + (gm.gameMode == 1 ? "  lives " + gameplay.arcadeLives : "") + (gameplay.isInBossMode ? "  BOSS" : "") + (gameplay.isInBonusMode ? "  BONUS" : ""));
+            s.AppendLine("level " + gameplay.levelIndex + "  score " + gm.score + "  coins " + gm.playerSavedData.coins + (gm.gameMode == (int)GameManager.GameMode.Arcade ? "  lives " + gameplay.arcadeLives : "") + (gameplay.isInBossMode ? "  BOSS" : "") + (gameplay.isInBonusMode ? "  BONUS" : ""));
             if (gm.progressBar.gameObject.activeInHierarchy) s.AppendLine("progress " + gm.progressBar.fill.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture));
             s.AppendLine("player " + gameplay.player.transform.position);
             foreach (GameObject enemy in GameObject.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.tag == "Enemy"))

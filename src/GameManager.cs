@@ -16,7 +16,7 @@ public class GameManager : MonoBehaviour {
     /// Game mode: 1 is arcade (costs coins, submits to the leaderboard), 2 is practice. Code that
     /// branches on it ignores any other value.
     /// </summary>
-    public int gameMode = 2;
+    public int gameMode = (int)GameMode.Training;
     public bool isGameStarted = false;
     public int chosenLevel = -1;
 
@@ -181,7 +181,7 @@ public class GameManager : MonoBehaviour {
         // Arcade keeps the level it last reached, which can go down, for example to 0 in
         // ResetProgress. Practice only ever raises its maximum, so level choices unlocked earlier
         // stay available.
-        if(gameMode == 1){ //Arcade mode
+        if(gameMode == (int)GameMode.Arcade){ //Arcade mode
             playerSavedData.lastArcadeLevelReached = levelIndex;
         }
         else{
@@ -278,7 +278,7 @@ public class GameManager : MonoBehaviour {
         SaveLastReachedLevel(0);
         SetScore(0, false);
         Time.timeScale = 1;
-        if(gameMode == 2){
+        if(gameMode == (int)GameMode.Training){
             StartGame();
         }
         else{
@@ -287,10 +287,10 @@ public class GameManager : MonoBehaviour {
     }
 
     public void SetupBackgrounds(){
-        if(gameMode == 1){
+        if(gameMode == (int)GameMode.Arcade){
             mainCamera.backgroundColor = arcadeModeBackgroundColor;
         }
-        else if(gameMode == 2){
+        else if(gameMode == (int)GameMode.Training){
             mainCamera.backgroundColor = practiceModeBackgroundColor;
         }
     }
@@ -307,12 +307,12 @@ public class GameManager : MonoBehaviour {
 
         // The popup only appears when there is progress to continue or to choose from. With no
         // progress, practice starts at once and arcade shows the paid-entry rules.
-        if(gameMode == 1 && playerSavedData.lastArcadeLevelReached > 0){
+        if(gameMode == (int)GameMode.Arcade && playerSavedData.lastArcadeLevelReached > 0){
             soundManager.PlayGUISound1();
             confirmPlayPopup.SetActive(true);
             confirmPlayPopup.GetComponent<AnimatedCanvas>().Show();
         }
-        else if(gameMode == 2 && playerSavedData.maxLevelTrainingReached > 0){
+        else if(gameMode == (int)GameMode.Training && playerSavedData.maxLevelTrainingReached > 0){
             soundManager.PlayGUISound1();
             chooseTrainingLevelCanvas.SetActive(true);
             chooseTrainingLevelCanvas.GetComponent<AnimatedCanvas>().Show();
@@ -320,10 +320,10 @@ public class GameManager : MonoBehaviour {
             int i = playerSavedData.maxLevelTrainingReached;
             chooseTrainingLevelCanvas.GetComponent<ChooseLevelMenu>().GenerateItems(i);
         }
-        else if(gameMode == 2){
+        else if(gameMode == (int)GameMode.Training){
             StartGame();
         }
-        else if(gameMode == 1){
+        else if(gameMode == (int)GameMode.Arcade){
             ShowArcadeModePopup();
         }
 
@@ -617,13 +617,13 @@ public class GameManager : MonoBehaviour {
 
     public void UpdateSavedData(){
 
-        if(gameMode == 1){
+        if(gameMode == (int)GameMode.Arcade){
             if(score > playerSavedData.arcadeBestScore){
                 playerSavedData.arcadeBestScore = score;
                 arcadeBestScore = score;
             }
         }
-        else if(gameMode == 2){
+        else if(gameMode == (int)GameMode.Training){
             if(score > playerSavedData.trainingBestScore){
                 playerSavedData.trainingBestScore = score;
                 trainingBestScore = score;
@@ -804,7 +804,7 @@ public class GameManager : MonoBehaviour {
         UpdateTexts();
         ShowGameOverMenu();
         AE_ShowPopup("game_over");
-        if(gameMode == 1){
+        if(gameMode == (int)GameMode.Arcade){
             CheckAchievements("jumps_arcade", score);
         }
     }
@@ -955,10 +955,10 @@ public class GameManager : MonoBehaviour {
         trainingModeLayer.SetActive(false);
         arcadeModeLayer.SetActive(false);
 
-        if(gameMode == 1){
+        if(gameMode == (int)GameMode.Arcade){
             SwitchToArcadeMode(true);
         }
-        else if(gameMode == 2){
+        else if(gameMode == (int)GameMode.Training){
             SwitchToTrainingMode(true);
         }
 
@@ -975,7 +975,7 @@ public class GameManager : MonoBehaviour {
         if(!fromStart){
             soundManager.PlayLightsOffSound();
         }
-        gameMode = 1;
+        gameMode = (int)GameMode.Arcade;
         trainingModeLayer.SetActive(false);
         arcadeModeLayer.SetActive(true);
         SetupBackgrounds();
@@ -985,7 +985,7 @@ public class GameManager : MonoBehaviour {
         if(!fromStart){
             soundManager.PlayLightsOnSound();
         }
-        gameMode = 2;
+        gameMode = (int)GameMode.Training;
         trainingModeLayer.SetActive(true);
         arcadeModeLayer.SetActive(false);
         SetupBackgrounds();

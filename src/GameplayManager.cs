@@ -110,14 +110,14 @@ public class GameplayManager : MonoBehaviour
     {
         int levelToLoad = -1;
 
-        if (gameManager.gameMode == 1 && gameManager.playerSavedData.lastArcadeLevelReached > 0)
+        if (gameManager.gameMode == (int)GameManager.GameMode.Arcade && gameManager.playerSavedData.lastArcadeLevelReached > 0)
         {
             levelToLoad = gameManager.playerSavedData.lastArcadeLevelReached;
             // Lives are restored only when resuming a saved arcade run; a fresh run keeps the
             // default of 1.
             arcadeLives = gameManager.playerSavedData.arcadeLives;
         }
-        else if (gameManager.gameMode == 2 && gameManager.chosenLevel != -1)
+        else if (gameManager.gameMode == (int)GameManager.GameMode.Training && gameManager.chosenLevel != -1)
         {
             levelToLoad = gameManager.chosenLevel;
         }
@@ -133,12 +133,12 @@ public class GameplayManager : MonoBehaviour
             AE_GameResumed();
             AE_LevelChosen();
         }
-        else if(gameManager.gameMode == 2)
+        else if(gameManager.gameMode == (int)GameManager.GameMode.Training)
         {
             AE_GameStarted();
             ShowTutorial();
         }
-        else if(gameManager.gameMode == 1)
+        else if(gameManager.gameMode == (int)GameManager.GameMode.Arcade)
         {
             AE_GameStarted();
             _LoadLevel();
@@ -208,7 +208,7 @@ public class GameplayManager : MonoBehaviour
             }
 
             //Arcade mode
-            if (gameManager.gameMode == 1)
+            if (gameManager.gameMode == (int)GameManager.GameMode.Arcade)
             {
                 // This only ends the game once lives are already at zero. Decrementing lives
                 // happens in DecreaseArcadeLives, not here.
@@ -218,7 +218,7 @@ public class GameplayManager : MonoBehaviour
                 }                
             }
             //Training mode
-            else if (gameManager.gameMode == 2)
+            else if (gameManager.gameMode == (int)GameManager.GameMode.Training)
             {
                 if (isInBossMode)
                 {
@@ -347,19 +347,19 @@ public class GameplayManager : MonoBehaviour
                 // Only one of these prompts can fire per bonus exit. Each prompt method schedules
                 // nothing further, so when a prompt is shown, _LoadLevel is not invoked from this
                 // branch.
-                if(gameManager.gameMode == 2 && isShopUnlocked == 0 && levelIndex == indexShowPopup1 + 1)
+                if(gameManager.gameMode == (int)GameManager.GameMode.Training && isShopUnlocked == 0 && levelIndex == indexShowPopup1 + 1)
                 {
                     Invoke("ShowUnlockCanvas1", 1f);   
                 }
-                else if (gameManager.gameMode == 2 && isArcadeModeUnlocked == 0 && levelIndex == indexShowPopup2 + 1)
+                else if (gameManager.gameMode == (int)GameManager.GameMode.Training && isArcadeModeUnlocked == 0 && levelIndex == indexShowPopup2 + 1)
                 {
                     Invoke("ShowUnlockCanvas2", 1f);
                 }
-                else if(PlayerPrefs.HasKey("rateUsPopupShown") == false && gameManager.gameMode == 2 && levelIndex == indexShowPopup3 + 1)
+                else if(PlayerPrefs.HasKey("rateUsPopupShown") == false && gameManager.gameMode == (int)GameManager.GameMode.Training && levelIndex == indexShowPopup3 + 1)
                 {
                     Invoke("ShowUnlockCanvas3", 1f);
                 }
-                else if (PlayerPrefs.HasKey("rateUsPopupShown2") == false && gameManager.gameMode == 2 && levelIndex == indexShowPopup4 + 1)
+                else if (PlayerPrefs.HasKey("rateUsPopupShown2") == false && gameManager.gameMode == (int)GameManager.GameMode.Training && levelIndex == indexShowPopup4 + 1)
                 {
                     Invoke("ShowUnlockCanvas4", 1f);
                 }
@@ -428,7 +428,7 @@ public class GameplayManager : MonoBehaviour
     {       
         bossEye.GetComponent<BossEye>().CloseEye();
 
-        if (gameManager.gameMode == 2)
+        if (gameManager.gameMode == (int)GameManager.GameMode.Training)
         {
             gameManager.CheckAchievements("jumps_training", gameManager.score);
         }
@@ -752,11 +752,11 @@ public class GameplayManager : MonoBehaviour
 
     private string GetGameModeString()
     {
-        if (gameManager.gameMode == 1)
+        if (gameManager.gameMode == (int)GameManager.GameMode.Arcade)
         {
             return "arcade";
         }
-        else if (gameManager.gameMode == 2)
+        else if (gameManager.gameMode == (int)GameManager.GameMode.Training)
         {
             return "training";
         }

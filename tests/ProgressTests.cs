@@ -40,13 +40,13 @@ public class SaveFileTests : GameTest
     public void BestScoresAreKeptOnlyWhenBeaten()
     {
         GameManager gm = StartAtTitle();
-        gm.gameMode = 1;
+        gm.gameMode = (int)GameManager.GameMode.Arcade;
         gm.score = 30;
         gm.UpdateSavedData();
         gm.score = 20;
         gm.UpdateSavedData();
         Assert.Equal(30, Persistency.Load().arcadeBestScore);
-        gm.gameMode = 2;
+        gm.gameMode = (int)GameManager.GameMode.Training;
         gm.UpdateSavedData();
         Assert.Equal(20, Persistency.Load().trainingBestScore);
         Assert.Equal(20, Persistency.Load().trainingLastScore);
