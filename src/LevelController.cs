@@ -518,8 +518,7 @@ public class LevelController : MonoBehaviour
         }
         pathEnemies = new GameObject[enemyCount];
         int i = 0;
-        const string arcadeEnemySpriteFilename = "Enemy";
-        string enemySpriteFilename = arcadeEnemySpriteFilename;
+        string enemySpriteFilename = "Enemy";
         string enemyMaterialColor = "black";
         if (gameManager.gameMode == (int)GameManager.GameMode.Arcade)
         {
