@@ -9,6 +9,6 @@ public class TranslatableText : MonoBehaviour
     {
 	    // Runs once in Start. The key must exist in the loaded language file, or Translate throws.
 	    if (translationKey != null) 
-		    GetComponent<Text>().text = Localization.Translate(@translationKey);
+		    GetComponent<Text>().text = Localization.Translate(translationKey);
     }
 }
