@@ -100,8 +100,7 @@ public class BackgroundMusicManager : MonoBehaviour
         }
         else
         {
-            // Ten levels share one track, e.g. levelIndex 23 gives index 2; past the last track, the last.
-            index = Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
+            index = LevelTrackIndex();
 
             koreographs[index].GetComponent<AudioSource>().Pause();
         }
@@ -119,7 +118,7 @@ public class BackgroundMusicManager : MonoBehaviour
         }
         else
         {
-            index = Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
+            index = LevelTrackIndex();
 
             koreographs[index].GetComponent<AudioSource>().Stop();
         }
@@ -137,11 +136,19 @@ public class BackgroundMusicManager : MonoBehaviour
         }
         else
         {
-            index = Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
+            index = LevelTrackIndex();
 
             koreographs[index].GetComponent<AudioSource>().UnPause();
         }
 
+    }
+
+    /// <summary>
+    /// Ten levels share one track, e.g. levelIndex 23 gives index 2; past the last track, the last.
+    /// </summary>
+    private int LevelTrackIndex()
+    {
+        return Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
     }
 
     public void SetMute()
@@ -229,7 +236,7 @@ public class BackgroundMusicManager : MonoBehaviour
     {
         DisableAllTracks();
 
-        index = Mathf.Min(gameplayManager.levelIndex / 10, koreographs.Length - 1);
+        index = LevelTrackIndex();
 
         koreographs[index].SetActive(true);
         koreographs[index].GetComponent<AudioSource>().Play();
